@@ -349,6 +349,7 @@ public class Play : FSMState
 
         // The score is handed over at the moment the run ends, not when the state is left.
         SimpleSingleton<MainProcess>.Instance.totalGameScore = score;     
+        SendRecord();
 
         // bunny and people go back to idle
         timesUp.SetActive(true);
@@ -371,7 +372,25 @@ public class Play : FSMState
         }
     }
 
+    /// <summary>
+    /// Adds the run's {score, name} to the saved local leaderboard of the current GameMode and
+    /// posts RecordScore, which AchievementManager listens for.
+    /// </summary>
     void SendRecord()
     {
+        MainProcess.Response<MainProcess.LeaderboardObject> localLeaderboard = JsonUtility.FromJson<MainProcess.Response<MainProcess.LeaderboardObject>>(PlayerPrefs.GetString("newLocalLeaderboardData"));
+        MainProcess.LeaderboardObject record = new MainProcess.LeaderboardObject();
+        record.score = score;
+        record.name = SimpleSingleton<MainProcess>.Instance.PlayerName;
+        if (SimpleSingleton<MainProcess>.Instance.currentGameMode == MainProcess.GameMode.Time)
+            localLeaderboard.TimeMode.Add(record);
+        else
+            localLeaderboard.UnlimitedMode.Add(record);
+        SimpleSingleton<MainProcess>.Instance.localLeaderboard = localLeaderboard;
+        PlayerPrefs.SetString("newLocalLeaderboardData", JsonUtility.ToJson(localLeaderboard));
+
+        System.Collections.Generic.Dictionary<string, object> data = new System.Collections.Generic.Dictionary<string, object>();
+        data["Score"] = score;
+        NotificationCenter.Instance.PostNotification(NotificationCenter.EventName.RecordScore, data);
     }
 }
