@@ -50,7 +50,7 @@ public class AchievementManager : MonoBehaviour
     {
         for (int i = 0; i < SimpleSingleton<MainProcess>.Instance.skinSOManager.data.Count; i++)
         {
-            SimpleSingleton<MainProcess>.Instance.skinSOManager.data[i].skinData.isUnlocked = isConditionCompleted[i];
+            SimpleSingleton<MainProcess>.Instance.skinSOManager.data[i].skinData.isUnlocked |= isConditionCompleted[i];
         }
     }
 
