@@ -136,6 +136,7 @@ public class ScreenTests : SceneTest
         Run("click settingBut", "wait 1", "click tutorialBut");
         Assert.True(Main.gameStep[7].transform.Find("tutorial").gameObject.activeSelf);
         Run("click teamBut");
+        Assert.True(Main.gameStep[7].transform.Find("team").gameObject.activeSelf);
         Assert.False(Main.gameStep[7].transform.Find("tutorial").gameObject.activeSelf);
         Run("click Link");
         Assert.Contains("open https://team.example", output.ToString());
