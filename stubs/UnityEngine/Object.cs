@@ -62,7 +62,7 @@ namespace UnityEngine {
     }
 
     public class GameObject : Object {
-        List<Component> components = new List<Component>();
+        internal List<Component> components = new List<Component>();
         bool active = true;
 
         public Transform transform { get; private set; }
@@ -108,10 +108,6 @@ namespace UnityEngine {
                 }
             }
             return default(T);
-        }
-
-        internal List<Component> Components {
-            get { return components; }
         }
 
         /// <summary>
@@ -167,7 +163,7 @@ namespace UnityEngine {
         /// object that has it.
         /// </summary>
         public void SendMessage(string methodName, object value = null) {
-            foreach (Component component in gameObject.Components.ToArray()) {
+            foreach (Component component in gameObject.components.ToArray()) {
                 MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (method != null) {
                     method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { value }, null);
@@ -337,7 +333,7 @@ namespace UnityEngine {
         static List<MonoBehaviour> Scripts() {
             List<MonoBehaviour> scripts = new List<MonoBehaviour>();
             foreach (GameObject go in ActiveObjects()) {
-                scripts.AddRange(go.Components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
+                scripts.AddRange(go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
             }
             return scripts;
         }
