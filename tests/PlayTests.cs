@@ -22,6 +22,8 @@ public class PlayTests : SceneTest
         HitHerb("touch");
         Assert.Equal("1", Score);
         Assert.StartsWith("01:2", Timer);
+        Run("wait 88");
+        Assert.False(TimesUp);
         Until(() => TimesUp);
         Assert.Equal("00:00", Timer);
         Assert.Contains("sound timesUp", output.ToString());
