@@ -22,7 +22,7 @@ public class PlayTests : SceneTest
         HitHerb("touch");
         Assert.Equal("1", Score);
         Assert.StartsWith("01:2", Timer);
-        Run("wait 88");
+        Until(() => Timer == "00:01");
         Assert.False(TimesUp);
         Until(() => TimesUp);
         Assert.Equal("00:00", Timer);
