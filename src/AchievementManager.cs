@@ -30,11 +30,11 @@ public class AchievementManager : MonoBehaviour
                 break;
         }
 
-        if (score >= scoreThreshold[0] && score <= scoreThreshold[1])
+        if (score >= scoreThreshold[0])
         {
             isConditionCompleted[(int)SkinCondition.zero] = true;
         }
-        if (score >= scoreThreshold[1] && score <= scoreThreshold[2])
+        if (score >= scoreThreshold[1])
         {
             isConditionCompleted[(int)SkinCondition.one] = true;
         }

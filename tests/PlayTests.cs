@@ -151,6 +151,10 @@ public class PlayTests : SceneTest
         Post(300);
         Run("wait 0.1");
         Assert.True(Find<Button>(5, "confirmBut").interactable);
+
+        Scene.Load();
+        Post(350);
+        Assert.True(Main.skinSOManager.data[1].skinData.isUnlocked);
     }
 
     static void Post(int score)
